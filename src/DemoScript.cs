@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DemoScript : MonoBehaviour 
+{
+   public GUISkin guiSkin;
+
+   void OnGUI () {
+       // Subtracting half the 200-pixel width centres the box horizontally.
+       GUI.TextArea(new Rect(Screen.width / 2 - 100, 50, 200, 30), "Click Here", guiSkin.textArea);
+   }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it adds no behaviour to the object it sits on.
+/// </summary>
+public class oldShopGUI : MonoBehaviour {
+}
