@@ -688,7 +688,7 @@ public class UIManager : MonoBehaviour
 		GameManager.gameMananger.bRevive = true;
 		EnergySystem.energy.pop = EnergySystem.currentPopUp.other;
 		Time.timeScale = 0;
-		if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.endless)
+		if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
 		{
 			Dictionary<string,string> propsList = new Dictionary<string, string>();
 			propsList.Add("Prop - " , "Cancel"  );
@@ -1636,7 +1636,7 @@ public class UIManager : MonoBehaviour
 		firstTutorial.SetActive(false);
 		
 		// Only endless mode resumes here. Missions stay frozen until the intro is confirmed.
-		if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.endless)
+		if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
 			Time.timeScale = 1;
 		
 		PlayerPrefs.SetInt("first time",1);

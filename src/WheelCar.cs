@@ -137,7 +137,7 @@ public class WheelCar : MonoBehaviour
         UIManager.ui.nearMissLabel.text = "0";
         HideNearMiss();
         // Endless mode burns fuel 1.5 times faster.
-        if (RndLevelCreator.rnd.mode == LevelMode.ENDLESS)
+        if (RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
         {
             fuelConsumptionRate = 1.5f;
         }
@@ -145,7 +145,7 @@ public class WheelCar : MonoBehaviour
         AdsCustom.ads.ShowBannerAd();
 
 
-        if (RndLevelCreator.rnd.mode != LevelMode.ENDLESS)
+        if (RndLevelCreator.rnd.mode != RndLevelCreator.gameMode.random)
         {
             FlurryAndroid.logEvent("Start Level");
             Debug.Log("initializing levels");
@@ -194,7 +194,7 @@ public class WheelCar : MonoBehaviour
                 }
                 // In endless mode, after 7 seconds, a car nearly stopped (below 1 unit/s) while
                 // immune is reset by the level creator.
-                if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == LevelMode.ENDLESS)
+                if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
                 {
                     RndLevelCreator.rnd.ResetCar();
                 }
@@ -208,7 +208,7 @@ public class WheelCar : MonoBehaviour
             {
                 ImmunityTransition();
             }
-            if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == LevelMode.ENDLESS)
+            if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
             {
                 RndLevelCreator.rnd.ResetCar();
             }
@@ -252,7 +252,7 @@ public class WheelCar : MonoBehaviour
         // Rear grip target is 1.5 times rear torque; with 600 torque and friction 1 that gives
         // 900, against 540 at the front.
         m_maxRearSlip = 0.5f * (m_torque * m_rearFriction) + wheelTraction * (m_torque * m_rearFriction);
-        bool isDrivingForward = Vector3.Dot(this.rigidbody.velocity.normalized, this.transform.forward) > 0.0f;
+        bool isDrivingForward = Vector3.Dot(this.rigidbody.velocity.normalized, this.transform.forward) >= 0.0f;
         
         bool isBraking = GetHandbrake();
         if(bUsingNitro)
@@ -416,7 +416,7 @@ public class WheelCar : MonoBehaviour
             AdsCustom.ads.HideBannerAd();
             if(GameManager.gameMananger.currentGameState == GameManager.allGameStates.InGame)
             {
-                if(RndLevelCreator.rnd.mode == LevelMode.ENDLESS)
+                if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
                 {
                     UIManager.ui.endlessReviveUsed++;
                     // The revive counter is incremented before the check, so EndlessReviveCount
@@ -500,7 +500,7 @@ public class WheelCar : MonoBehaviour
         {
             AdsCustom.ads.HideBannerAd();
             print("game over");
-            if(RndLevelCreator.rnd.mode == LevelMode.ENDLESS)
+            if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
             {
                 UIManager.ui.endlessReviveUsed++;
                 if(UIManager.ui.endlessReviveUsed <= GameConstants.constants.EndlessReviveCount)

@@ -7,7 +7,7 @@ public class YoyoImageCache : MonoBehaviour {
 	public static string clickURL;
 	public static string campaign;
 	
-	string url = "http://s01.promo-server.example/games/init?game_id=drivreck_android";
+	public string url = "http://s01.promo-server.example/games/init?game_id=drivreck_android";
 	
 	string oldURL;
 	

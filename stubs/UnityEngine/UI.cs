@@ -1,0 +1,23 @@
+// Stand-in for Unity's UI package (namespace UnityEngine.UI): texts, images, sliders and buttons that keep
+// what the scripts set. Not the real UI: nothing is drawn; the host's show prints them.
+namespace UnityEngine.UI
+{
+	public class Text : Behaviour { public string text = ""; }
+	public class Image : Behaviour { public Sprite sprite; }
+	public class RawImage : Behaviour { public Texture texture; }
+
+	/// <summary>The value stays within minValue and maxValue, as in Unity.</summary>
+	public class Slider : Behaviour
+	{
+		public float minValue, maxValue = 1;
+		float v;
+		public float value { get { return v; } set { v = Mathf.Clamp(value, minValue, maxValue); } }
+	}
+
+	public class Button : Behaviour
+	{
+		public bool interactable = true;
+		/// <summary>The Image on the same object.</summary>
+		public Image image { get { return GetComponent<Image>(); } }
+	}
+}
