@@ -20,7 +20,7 @@ namespace Host
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Engine.Reset(seed, typeof(UIManager).Assembly, typeof(FlurryAndroid).Assembly);
 			PlayerPrefs.Use(prefsFile);
-			Scenes.Register();
+			if (gui3d) Scenes3d.Register(); else Scenes.Register();
 			Engine.LoadFirst(0);
 		}
 
@@ -43,8 +43,16 @@ namespace Host
 			return 0;
 		}
 
-		/// <summary>Runs one command and returns what it prints.</summary>
+		/// <summary>Runs one command and returns what it prints. A command that loaded a scene runs on until the new
+		/// scene has had its first frame, as a player sees it before touching it.</summary>
 		public static string Command(string line)
+		{
+			string result = Run(line);
+			if (Engine.LoadedAt == Engine.FrameCount) Engine.Run(1);
+			return result;
+		}
+
+		static string Run(string line)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			switch (w[0])

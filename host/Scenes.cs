@@ -235,6 +235,8 @@ namespace Host
 				o.AddComponent<AudioSource>();
 				if (breakable)
 				{
+					// its pieces fly off: the root carries a body too, so hitting it is no crash
+					o.AddComponent<Rigidbody>();
 					Obj("Part", o.transform, new Vector3(-0.5f, 0, 0));
 					Obj("Part", o.transform, new Vector3(0.5f, 0, 0));
 					o.AddComponent<BreakableObject>();
@@ -246,7 +248,7 @@ namespace Host
 				obstacle("Barrel", true, false), obstacle("Crate", false, true), obstacle("Cone", false, false),
 				Pickup("Nitro", PickupTrigger.PickUpType.NITRO, null), obstacle("Cart", true, false),
 				Walker("StandingHuman", false), Pickup("Immunity", PickupTrigger.PickUpType.Immunity, null),
-				Pickup("Health", PickupTrigger.PickUpType.HEALTH, null), obstacle("Barrier", true, true),
+				Pickup("Health", PickupTrigger.PickUpType.HEALTH, null), obstacle("Barrier", true, false),
 				Walker("Walker", true), obstacle("Bench", false, false), obstacle("Bin", false, true),
 				obstacle("Rock", true, false), obstacle("Sign", false, false),
 				Pickup("Fuel", PickupTrigger.PickUpType.FUEL, null), Pickup("Fuel", PickupTrigger.PickUpType.FUEL, null)

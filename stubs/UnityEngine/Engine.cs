@@ -38,7 +38,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.ToArray()) MarkDestroyed(g);
 			objects.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); later.Clear(); doomed.Clear(); scenes.Clear();
-			levelToLoad = -1; building = buildingPrefab = quit = false; FrameCount = 0; GuiTexts.Clear(); Errors.Clear();
+			levelToLoad = -1; building = buildingPrefab = quit = false; FrameCount = 0; LoadedAt = -1; GuiTexts.Clear(); Errors.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Use(null);
@@ -123,8 +123,11 @@ namespace UnityEngine
 			FrameCount++;
 			for (int i = 0; i < doomed.Count; i++)
 				if (doomed[i].Value <= Time.time) { DestroyNow(doomed[i].Key); doomed.RemoveAt(i--); }
-			if (levelToLoad >= 0) { int l = levelToLoad; levelToLoad = -1; Load(l, true); }
+			if (levelToLoad >= 0) { int l = levelToLoad; levelToLoad = -1; Load(l, true); LoadedAt = FrameCount; }
 		}
+
+		/// <summary>The frame count when the last scene load took effect.</summary>
+		public static int LoadedAt = -1;
 
 		static List<Component> Behaviours()
 		{

@@ -93,12 +93,12 @@ namespace UnityEngine
 		public void LookAt(Transform target) { LookAt(target.position); }
 
 		/// <summary>Self first, then active descendants, depth first.</summary>
-		public T GetComponentInChildren<T>()
+		public new T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>()
+		public new T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
 			Collect(this, found, true);
