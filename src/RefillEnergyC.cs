@@ -61,8 +61,7 @@ public class RefillEnergyC : MonoBehaviour {
 	
 	public void OnLevelWasLoaded(int level)
 	{  
-		// Compares only the minute fields of the two times.
-		if(System.DateTime.UtcNow.Minute - GameConstants.adViewTime.Minute > 10)
+		if((System.DateTime.UtcNow - GameConstants.adViewTime).TotalMinutes > 10)
 		{
 			videoButton.interactable = true;
 		}

@@ -121,9 +121,9 @@ namespace UnityEngine
 			Time.Advance(Step);
 			Input.EndFrame();
 			FrameCount++;
+			if (levelToLoad >= 0) { int l = levelToLoad; levelToLoad = -1; Load(l, true); LoadedAt = FrameCount; }
 			for (int i = 0; i < doomed.Count; i++)
 				if (doomed[i].Value <= Time.time) { DestroyNow(doomed[i].Key); doomed.RemoveAt(i--); }
-			if (levelToLoad >= 0) { int l = levelToLoad; levelToLoad = -1; Load(l, true); LoadedAt = FrameCount; }
 		}
 
 		/// <summary>The frame count when the last scene load took effect.</summary>
