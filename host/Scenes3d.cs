@@ -94,6 +94,7 @@ namespace Host
 			controls.m_brakeBtn = Button("btn_brake", screen, -3, -3, "brake");
 			controls.m_handbrakeBtn = Button("btn_handbrake", screen, 3, -3, "handbrake");
 
+			Add<Highscore>();
 			Add<HighscorePHP>().m_url = Game.Server + "/highscore";
 			GameObject end = Obj("EndGUI", screen);
 			EndGUI endGui = end.AddComponent<EndGUI>();

@@ -53,7 +53,7 @@ public class PoliceDrone : MonoBehaviour
 				m_loseSpeed+=m_loseSpeedRaisePerSec*Time.fixedDeltaTime;
 			}
 		}
-		if((m_wheelCar.m_health<0)
+		if((m_wheelCar.m_health<=0)
 		|| (m_externalGameOver)
 		|| (m_loseSpeed>1 && m_curSpeed<m_loseSpeed))
 		{	
