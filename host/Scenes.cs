@@ -147,8 +147,9 @@ namespace Host
 			creator.character1 = Walker("Pedestrian", true);
 			creator.allLevels = Data<LevelProperties[]>("levels.json");
 			creator.backCover = Obj("BackCover").transform;
-			GameObject finish = Obj("FinishLine", null, new Vector3(0, -500, 0), "Finish");
-			Box(finish, new Vector3(30, 6, 2), true);
+			// the finish line's trigger, named "Collider" as the car expects of triggers that are no near miss
+			GameObject finish = Obj("FinishLine", null, new Vector3(0, -500, 0));
+			Box(Obj("Collider", finish.transform, null, "Finish"), new Vector3(30, 6, 2), true);
 			creator.finishLineForMissions = finish.transform;
 
 			GameObject hp = Obj("HpbarGUI", cam.transform, new Vector3(0, 2, 3));

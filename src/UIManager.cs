@@ -728,7 +728,6 @@ public class UIManager : MonoBehaviour
 			if(GameManager.gameMananger.currentGameState == GameManager.allGameStates.GameWin)
 			{
 				
-				ShowAutoAvailable();
 				yoyo.SetActive(true);
 				FlurryAndroid.logEvent("End Screen - Challenge");
 				FlurryAndroid.logEvent("End Screen");
@@ -814,6 +813,7 @@ public class UIManager : MonoBehaviour
 				// State becomes Other. GotoMainMenu treats Other as "on an end screen" and leaves
 				// without asking for confirmation.
 				GameManager.gameMananger.currentGameState = GameManager.allGameStates.Other; 
+				ShowAutoAvailable();
 				
 				
 				Time.timeScale = 1;
@@ -938,7 +938,6 @@ public class UIManager : MonoBehaviour
 				
 				PlayerPrefs.Save();
 				
-				ShowAutoAvailable();
 				
 				
 				
@@ -949,6 +948,7 @@ public class UIManager : MonoBehaviour
 					Prime31.PlayGameServices.submitScore(highScoreLeaderBoardID,PlayerPrefs.GetInt("High Score",0));
 				}
 				GameManager.gameMananger.currentGameState = GameManager.allGameStates.Other; 
+				ShowAutoAvailable();
 				
 				
 				Time.timeScale = 1;

@@ -8,10 +8,7 @@ public class ConstantsAndStoreTests : GameTest
 	[Fact]
 	public void SavedLevelDynamicsAndCountersReplaceTheSceneValuesAtStart()
 	{
-		string file = System.IO.Path.GetTempFileName();
-		System.IO.File.Delete(file);
-		Game.Start(false, 1, file);
-		Engine.Run(1);
+		Restart();
 		GameConstants c = GameConstants.constants;
 		c.levelDynamics[2].moneyOnWin = 4321;
 		c.levelDynamics[2].timeForLevel = 77.5f;
@@ -22,9 +19,7 @@ public class ConstantsAndStoreTests : GameTest
 		PlayerPrefs.SetInt("best distance covered", 800);
 		c.SaveAchievements();
 
-		Game.Start(false, 1, file);
-		Engine.Run(1);
-		System.IO.File.Delete(file);
+		Restart();
 		c = GameConstants.constants;
 		Assert.Equal(4321, c.levelDynamics[2].moneyOnWin);
 		Assert.Equal(77.5f, c.levelDynamics[2].timeForLevel);

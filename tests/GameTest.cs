@@ -22,8 +22,24 @@ public abstract class GameTest : IDisposable
 		Engine.Run(1);
 	}
 
+	string prefsFile;
+
+	/// <summary>Starts the main build again with its PlayerPrefs kept in a file between runs: the first call starts
+	/// a world that saves to the file, a later one a fresh world that reads what was saved.</summary>
+	protected void Restart()
+	{
+		if (prefsFile == null)
+		{
+			prefsFile = Path.GetTempFileName();
+			File.Delete(prefsFile);
+		}
+		Game.Start(false, 1, prefsFile);
+		Engine.Run(1);
+	}
+
 	public virtual void Dispose()
 	{
+		if (prefsFile != null) File.Delete(prefsFile);
 		Console.SetOut(console);
 		Assert.Empty(Engine.Errors);
 	}

@@ -18,15 +18,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void StartUpAppliesSavedVolumeOpensTheMenuAndKeepsOneOfEachManager()
 	{
-		string file = Path.GetTempFileName();
-		File.Delete(file);
-		Game.Start(false, 1, file);
-		Engine.Run(1);
+		Restart();
 		PlayerPrefs.SetFloat("Volume", 0.25f);
 		PlayerPrefs.Save();
-		Game.Start(false, 1, file);
+		Restart();
 		Wait(0.1f);
-		File.Delete(file);
 		Assert.Equal(0.25f, AudioListener.volume);
 		Assert.StartsWith("scene 1 Main Menu", Screen());
 		Assert.Equal("androidPhone", DeviceCheckScript.androidDevType());
