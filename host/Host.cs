@@ -144,6 +144,7 @@ namespace Host
 						: c is Slider ? string.Format("slider {0:0.##}/{1:0.##}", ((Slider)c).value, ((Slider)c).maxValue)
 						: c is Button ? "button " + (((Button)c).interactable ? "interactable" : "not interactable")
 						: c is Image && ((Image)c).sprite != null ? "image " + ((Image)c).sprite.name
+						: c is RawImage && ((RawImage)c).texture != null ? "image " + ((RawImage)c).texture.name
 						: null;
 					if (what != null) lines.Add(Path(g.transform) + ": " + what + (OffScreen(g.transform) ? " (off-screen)" : ""));
 				}
