@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, orthographicSize = 5;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		float? fixedAspect;
@@ -73,7 +73,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader;
-		public Texture mainTexture;
 		public Vector2 mainTextureScale = Vector2.one;
 	}
 
@@ -90,7 +89,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1, volume = 1;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -102,7 +100,7 @@ namespace UnityEngine
 	}
 
 	public class TextMesh : Component { public string text = ""; }
-	public class Light : Behaviour { public float intensity = 1; }
+	public class Light : Behaviour { }
 	public class ParticleSystem : Component { public bool enableEmission = true; }
 
 	public class GUIStyle { }

@@ -28,14 +28,13 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static bool mouseHeld, mouseDown, mouseUp;
 		public static Vector3 mousePosition { get; private set; }
 		public static Vector3 acceleration { get; private set; }
 
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 		public static bool GetMouseButton(int b) { return b == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && mouseUp; }
@@ -47,12 +46,12 @@ namespace UnityEngine
 
 		// host hooks
 		public static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
-		public static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
+		public static void Release(KeyCode k) { held.Remove(k); }
 		public static void MouseDown(Vector3 p) { mousePosition = p; mouseHeld = mouseDown = true; }
 		public static void MouseMove(Vector3 p) { mousePosition = p; }
 		public static void MouseUp(Vector3 p) { mousePosition = p; if (mouseHeld) mouseUp = true; mouseHeld = false; }
 		public static void Tilt(float x) { acceleration = new Vector3(x, 0, 0); }
-		internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown = mouseUp = false; }
+		internal static void EndFrame() { down.Clear(); mouseDown = mouseUp = false; }
 		internal static void Reset() { held.Clear(); EndFrame(); mouseHeld = false; mousePosition = acceleration = Vector3.zero; }
 	}
 
@@ -112,7 +111,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
@@ -132,8 +130,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
 	public class SerializeField : Attribute { }

@@ -89,7 +89,6 @@ namespace UnityEngine
 
 		/// <summary>Every live scene object, in creation order.</summary>
 		public static List<GameObject> Live() { return objects.FindAll(g => !g.destroyed && g.activeInHierarchy); }
-		public static List<GameObject> All() { return objects.FindAll(g => !g.destroyed); }
 
 		public static void Pause(bool pause)
 		{
@@ -417,11 +416,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Exists(i => i.target == (object)target && i.method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.ToArray())
@@ -441,8 +435,6 @@ namespace UnityEngine
 			if (!co.done) coroutines.Add(co);
 			return co;
 		}
-
-		internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == (object)owner); }
 
 		static void RunCoroutines()
 		{

@@ -12,10 +12,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true;
+		public float mass = 1, drag;
 		public RigidbodyConstraints constraints;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		/// <summary>Changes the velocity by force / mass.</summary>
 		public void AddForce(Vector3 force) { velocity += force / mass; }
@@ -87,8 +85,6 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -122,7 +118,7 @@ namespace UnityEngine
 
 		static void Move(Rigidbody body, float dt)
 		{
-			if (body.isKinematic || body.constraints == RigidbodyConstraints.FreezeAll) return;
+			if (body.constraints == RigidbodyConstraints.FreezeAll) return;
 			WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>();
 			if (wheels.Length > 0)
 			{
