@@ -27,8 +27,6 @@ namespace Prime31
 
 		public static void unlockAchievement(string achievementId) { Console.WriteLine("[PlayGames] unlock achievement " + achievementId); }
 
-		// Test hook: signed out again.
-		public static void Reset() { signedIn = false; }
 	}
 
 	public static class Utils
