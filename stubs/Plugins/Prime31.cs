@@ -26,7 +26,6 @@ namespace Prime31
 		}
 
 		public static void unlockAchievement(string achievementId) { Console.WriteLine("[PlayGames] unlock achievement " + achievementId); }
-
 	}
 
 	public static class Utils
