@@ -146,52 +146,60 @@ namespace UnityEngine
 			body.transform.position += body.velocity * dt;
 		}
 
+		/// <summary>A collider's box and body for one step, worked out once.</summary>
+		struct Shape { public Rigidbody body; public Vector3 center, extents; }
+
 		/// <summary>Overlaps of collider boxes where one side has a body (wheels left out).</summary>
 		static void Contacts()
 		{
-			List<Collider> all = new List<Collider>();
+			Dictionary<Collider, Shape> shapes = new Dictionary<Collider, Shape>();
 			foreach (Component c in tracked)
-				if (c is Collider col && !(c is WheelCollider) && col.enabled && Alive(col)) all.Add(col);
+			{
+				Shape s;
+				if (c is Collider col && !(c is WheelCollider) && col.enabled && Alive(col) && col.Box(out s.center, out s.extents))
+				{
+					s.body = col.attachedRigidbody;
+					shapes[col] = s;
+				}
+			}
+			List<Collider> all = new List<Collider>(shapes.Keys);
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((ra == null && rb == null) || ra == rb) continue;
-					if (ra == null) { Collider s = a; a = b; b = s; }
-					if (Overlap(a, b)) now.Add((a, b));
+					Shape sa = shapes[a], sb = shapes[b];
+					if ((sa.body == null && sb.body == null) || sa.body == sb.body) continue;
+					if (sa.body == null) { Collider t = a; a = b; b = t; }
+					if (Overlap(sa, sb)) now.Add((a, b));
 				}
-			foreach (var pair in now) Notify(pair.Item1, pair.Item2, touching.Contains(pair) ? "Stay" : "Enter");
+			foreach (var pair in now) Notify(pair.Item1, pair.Item2, touching.Contains(pair) ? "Stay" : "Enter", shapes);
 			foreach (var pair in touching)
-				if (!now.Contains(pair) && Alive(pair.Item1) && Alive(pair.Item2) && pair.Item1.enabled && pair.Item2.enabled)
-					Notify(pair.Item1, pair.Item2, "Exit");
+				if (!now.Contains(pair) && shapes.ContainsKey(pair.Item1) && shapes.ContainsKey(pair.Item2))
+					Notify(pair.Item1, pair.Item2, "Exit", shapes);
 			touching = now;
 		}
 
-		static bool Overlap(Collider a, Collider b)
+		static bool Overlap(Shape a, Shape b)
 		{
-			Vector3 ca, ea, cb, eb;
-			if (!a.Box(out ca, out ea) || !b.Box(out cb, out eb)) return false;
-			return Math.Abs(ca.x - cb.x) <= ea.x + eb.x && Math.Abs(ca.y - cb.y) <= ea.y + eb.y && Math.Abs(ca.z - cb.z) <= ea.z + eb.z;
+			Vector3 d = a.center - b.center, e = a.extents + b.extents;
+			return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y && Math.Abs(d.z) <= e.z;
 		}
 
-		static void Notify(Collider a, Collider b, string phase)
+		static void Notify(Collider a, Collider b, string phase, Dictionary<Collider, Shape> shapes)
 		{
+			Shape sa = shapes[a], sb = shapes[b];
 			if (a.isTrigger || b.isTrigger)
 			{
-				Deliver(a, "OnTrigger" + phase, b);
-				Deliver(b, "OnTrigger" + phase, a);
+				Deliver(a, sa.body, "OnTrigger" + phase, b);
+				Deliver(b, sb.body, "OnTrigger" + phase, a);
 				return;
 			}
-			Vector3 ca, ea, cb, eb;
-			a.Box(out ca, out ea);
-			b.Box(out cb, out eb);
-			Vector3 va = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
-			Vector3 vb = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
-			Vector3 point = (ca + cb) * 0.5f, normal = Normal(ca - cb, ea + eb);
-			Deliver(a, "OnCollision" + phase, Hit(b, va - vb, point, normal, a));
-			Deliver(b, "OnCollision" + phase, Hit(a, va - vb, point, -normal, b));
+			Vector3 va = sa.body ? sa.body.velocity : Vector3.zero;
+			Vector3 vb = sb.body ? sb.body.velocity : Vector3.zero;
+			Vector3 point = (sa.center + sb.center) * 0.5f, normal = Normal(sa.center - sb.center, sa.extents + sb.extents);
+			Deliver(a, sa.body, "OnCollision" + phase, Hit(b, va - vb, point, normal, a));
+			Deliver(b, sb.body, "OnCollision" + phase, Hit(a, va - vb, point, -normal, b));
 		}
 
 		/// <summary>The axis of least penetration, pointing from the other box to this one.</summary>
@@ -214,11 +222,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>To the collider's object, and to its body's object where that is another.</summary>
-		static void Deliver(Collider to, string message, object arg)
+		static void Deliver(Collider to, Rigidbody body, string message, object arg)
 		{
 			Engine.Send(to.gameObject, message, arg, true);
-			Rigidbody r = to.attachedRigidbody;
-			if (r && r.gameObject != to.gameObject) Engine.Send(r.gameObject, message, arg, true);
+			if (body && body.gameObject != to.gameObject) Engine.Send(body.gameObject, message, arg, true);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity)
