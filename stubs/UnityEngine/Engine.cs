@@ -131,17 +131,19 @@ namespace UnityEngine
 		static List<Component> Behaviours()
 		{
 			List<Component> list = new List<Component>();
-			foreach (GameObject g in objects.ToArray())
-				if (!g.destroyed && g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray())
-						if (c is MonoBehaviour && c.awoken) list.Add(c);
+			foreach (GameObject g in Live())
+				foreach (Component c in g.components)
+					if (c is MonoBehaviour && c.awoken) list.Add(c);
 			return list;
 		}
+
+		/// <summary>A behaviour that is alive, enabled and on an active object gets its messages.</summary>
+		static bool Running(Component c) { return !c.destroyed && ((Behaviour)c).enabled && c.go.activeInHierarchy; }
 
 		static void Call(string message)
 		{
 			foreach (Component c in Behaviours())
-				if (!c.destroyed && c.started && ((Behaviour)c).enabled && c.go.activeInHierarchy) Send(c, message, null, false);
+				if (c.started && Running(c)) Send(c, message, null, false);
 		}
 
 		static void RunStarts()
@@ -152,7 +154,7 @@ namespace UnityEngine
 				if (todo.Count == 0) return;
 				foreach (Component c in todo)
 				{
-					if (c.destroyed || c.started || !((Behaviour)c).enabled || !c.go.activeInHierarchy) continue;
+					if (c.started || !Running(c)) continue;
 					c.started = true;
 					Send(c, "Start", null, false);
 				}
@@ -201,7 +203,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour)
 				{
 					Send(c, "Awake", null, false);
-					if (!c.destroyed && ((Behaviour)c).enabled && c.go.activeInHierarchy) Send(c, "OnEnable", null, false);
+					if (Running(c)) Send(c, "OnEnable", null, false);
 				}
 			}
 			pendingAwake.RemoveAll(x => x.destroyed);
@@ -239,7 +241,7 @@ namespace UnityEngine
 			if (g == null)
 			{
 				Component c = (Component)obj;
-				if (c is MonoBehaviour && c.awoken && ((Behaviour)c).enabled && c.go.activeInHierarchy) Send(c, "OnDisable", null, false);
+				if (c is MonoBehaviour && c.awoken && Running(c)) Send(c, "OnDisable", null, false);
 				c.destroyed = true;
 				c.go.components.Remove(c);
 				return;
