@@ -14,7 +14,7 @@ namespace UnityEngine
 		public void AddField(string field, int value) { AddField(field, value.ToString()); }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<byte[]> task;
@@ -48,11 +48,9 @@ namespace UnityEngine
 			catch (AggregateException e) { err = e.InnerException.Message; }
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { Wait(); return err; } }
 		public byte[] bytes { get { Wait(); return data ?? new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return bytes.Length > 0 ? new Texture2D(1, 1) { name = url } : null; } }
-		public void Dispose() { }
 	}
 }
