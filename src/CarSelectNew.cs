@@ -200,9 +200,8 @@ public class CarSelectNew : MonoBehaviour {
 		
 		
 		
-		// Durability hides at level 1 while the others hide at level 4, so these thresholds must
-		// match myCarProps for each car.
-		if(currentCarProp.currentDurabilityLevel == 1){
+		// Each button hides at level 4, so these thresholds must match myCarProps for each car.
+		if(currentCarProp.currentDurabilityLevel == 4){
 			durabilityButton.SetActive(false);
 		}
 		else{
@@ -258,8 +257,7 @@ public class CarSelectNew : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Charges only the durability cost yet raises all four levels; the cap checks durability
-	/// alone, so other levels must not be ahead of it.
+	/// Charges only the durability cost yet raises all four levels, each only while below the top.
 	/// </summary>
 	public void UpgradeAllStats(){
 		
@@ -275,9 +273,12 @@ public class CarSelectNew : MonoBehaviour {
 				FlurryAndroid.logEvent("Upgrade "+currentCarProp.myCarName,properties);
 				
 				currentCarProp.currentDurabilityLevel++;
-				currentCarProp.currentEngineLevel++;
-				currentCarProp.currentBrakesLevel++;
-				currentCarProp.currentTiresLevel++;
+				if(currentCarProp.currentEngineLevel < currentCarProp.myCarProps.Length-1)
+					currentCarProp.currentEngineLevel++;
+				if(currentCarProp.currentBrakesLevel < currentCarProp.myCarProps.Length-1)
+					currentCarProp.currentBrakesLevel++;
+				if(currentCarProp.currentTiresLevel < currentCarProp.myCarProps.Length-1)
+					currentCarProp.currentTiresLevel++;
 				
 				print(currentCarProp.currentDurabilityLevel);
 				

@@ -807,6 +807,7 @@ public class UIManager : MonoBehaviour
 				gameCompleteScreen.anchoredPosition3D  = Vector3.zero;
 				
 				EnergySystem.energy.moneyLabel.text = EnergySystem.energy.totalMoney.ToString();
+				PlayerPrefs.SetInt("Money", EnergySystem.energy.totalMoney);
 				
 				bMissionCompleted = false;
 				
@@ -930,6 +931,9 @@ public class UIManager : MonoBehaviour
 				// The coin total is read back from the label text. The label must hold a plain
 				// integer, or Convert.ToInt32 throws.
 				GameConstants.totalMoneyCollected += System.Convert.ToInt32(moneyInThisLevelText.text);
+				EnergySystem.energy.totalMoney += System.Convert.ToInt32(moneyInThisLevelText.text);
+				EnergySystem.energy.moneyLabel.text = EnergySystem.energy.totalMoney.ToString();
+				PlayerPrefs.SetInt("Money", EnergySystem.energy.totalMoney);
 				
 				highScoreText.text = PlayerPrefs.GetInt("High Score").ToString();
 				gameOverPanel.anchoredPosition3D = Vector3.zero;
@@ -1340,6 +1344,7 @@ public class UIManager : MonoBehaviour
 	public void NormalBrakeOff()
 	{
 		GameManager.gameMananger.myCar.usingNormalBrake = false;
+		GameManager.gameMananger.myCar.acceleration = 1;
 	}
 	
 	public void RestartGame()

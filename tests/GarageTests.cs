@@ -81,7 +81,19 @@ public class GarageTests : GameTest
 		Assert.Contains("CarSelectNew/engineSlider: slider 50/100", screen);
 		Assert.Contains("EnergySystem/moneyLabel: text \"1100\"", screen);
 		Assert.False(Find<CarSelectNew>().engineButton.activeSelf);
+		Assert.True(Find<CarSelectNew>().durabilityButton.activeSelf);
+
+		// upgrade-all leaves a maxed stat at the top; durability hides its button only at the top
+		Do("click CarSelectNew UpgradeAllStats");
+		Wait(0.1f);
+		Assert.Equal(4, PlayerPrefs.GetInt("auto 1Engine Level"));
+		Assert.Equal(2, PlayerPrefs.GetInt("auto 1Brakes Level"));
+		Do("click CarSelectNew UpgradeDurability");
+		Assert.True(Find<CarSelectNew>().durabilityButton.activeSelf);
+		Do("click CarSelectNew UpgradeDurability");
+		Assert.Equal(4, PlayerPrefs.GetInt("auto 1Durability Level"));
 		Assert.False(Find<CarSelectNew>().durabilityButton.activeSelf);
+		Assert.Equal(200, PlayerPrefs.GetInt("Money"));
 		Do("click CarSelectNew RightCar");
 		Wait(0.1f);
 		Assert.Contains("CarSelectNew/engineCostLabel: text \"200\"", Screen());

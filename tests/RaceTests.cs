@@ -215,4 +215,37 @@ public class RaceTests : GameTest
 		Do("click UIManager DontRevive");
 		Assert.Contains("gameOverHeader: text \"Game Over\"\n", Screen());
 	}
+
+	[Fact]
+	public void ReleasingTheBrakeLetsTheCarGatherSpeedAgain()
+	{
+		WheelCar car = Play.Endless();
+		Do("click UIManager NormalBrakeOn");
+		Wait(3);
+		float braked = car.rigidbody.velocity.magnitude;
+		Do("click UIManager NormalBrakeOff");
+		Wait(3);
+		Assert.True(car.rigidbody.velocity.magnitude > braked + 5);
+	}
+
+	[Fact]
+	public void EndlessCreditsAndMissionRewardsAreAddedToTheCoinsAndKeptAfterARestart()
+	{
+		Restart();
+		Play.Endless();
+		Play.Place(2, 20);
+		Wait(1.5f);
+		Play.Place(0, 20);
+		Wait(1.5f);
+		Do("click UIManager DontRevive");
+		Assert.Contains("creditsTextEndless: text \"10\"", Screen());
+		Assert.Equal("110", EnergySystem.energy.moneyLabel.text);
+		Do("click UIManager GotoMainMenu");
+		Play.Mission(0);
+		Wait(12);
+		Assert.Equal("210", EnergySystem.energy.moneyLabel.text);
+
+		Restart();
+		Assert.Equal("210", EnergySystem.energy.moneyLabel.text);
+	}
 }
