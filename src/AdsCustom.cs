@@ -68,11 +68,20 @@ public class AdsCustom : MonoBehaviour
         {
             return;
         }
+        if (bannerView == null)
+        {
+            bannerView = new BannerView(bannerID, AdSize.SmartBanner, AdPosition.Bottom);
+            bannerView.LoadAd(new AdRequest.Builder().Build());
+        }
+        bannerView.Show();
     }
 
     public void HideBannerAd()
     {
-
+        if (bannerView != null)
+        {
+            bannerView.Hide();
+        }
     }
 
     public void RequestInterstitialAd()

@@ -408,7 +408,7 @@ public class RndLevelCreator : MonoBehaviour
 			difficulty = 4;
 		}
 	}
-	public void Revive()
+	public void Revive(bool free)
 	{
 		int money = 10;
 		if((int)mode == 0)
@@ -420,10 +420,11 @@ public class RndLevelCreator : MonoBehaviour
 			money = GameConstants.constants.levelDynamics[levelNumber].coinsPerRevive;	
 		}
 			
-		// A revive happens only if the player can pay; otherwise the store opens.
-		if(EnergySystem.energy.totalMoney >= money)
+		// A revive happens only if it is free or the player can pay; otherwise the store opens.
+		if(free || EnergySystem.energy.totalMoney >= money)
 		{
-			EnergySystem.energy.totalMoney -=  money;
+			if(!free)
+				EnergySystem.energy.totalMoney -=  money;
 			PlayerPrefs.SetInt("Money",EnergySystem.energy.totalMoney);
 			PlayerPrefs.Save();
 			EnergySystem.energy.updateCoins();

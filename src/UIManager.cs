@@ -1245,6 +1245,12 @@ public class UIManager : MonoBehaviour
 	//Finally Revive
 	public void Revive()
 	{
+		Revive(false);
+	}
+	
+	// A watched video revives free (UnityAdsHelper._handleFinished).
+	public void Revive(bool free)
+	{
 		// The ad-request flag is set only on the first revive of a cycle. ShowReviveScreen clears
 		// it again once reviveCount reaches 2.
 		if(GameConstants.constants.reviveCount == 0 && !haveRequestedAd)
@@ -1255,7 +1261,7 @@ public class UIManager : MonoBehaviour
 		GameConstants.constants.reviveCount++;
 		countDownText.gameObject.SetActive(true);
 		AdsCustom.ads.ShowBannerAd();
-		RndLevelCreator.rnd.Revive();
+		RndLevelCreator.rnd.Revive(free);
 		if(PlayerPrefs.GetInt("Game Mode") == 0)
 		{
 			Dictionary<string,string> propsList = new Dictionary<string, string>();

@@ -129,4 +129,41 @@ public class InRaceTests : GameTest
 		Do("load 0");
 		Assert.Contains("btn_play/Label: text \"Go!\"", Screen());
 	}
+
+	[Fact]
+	public void TheBannerShowsInARaceAndHidesOnItsEndScreen()
+	{
+		Play.Endless();
+		Assert.EndsWith("show banner YOUR_ADMOB_BANNER_AD_UNIT_ID_ANDROID", Regex.Match(Out.ToString(), @"\[AdMob\] [^\n]*", RegexOptions.RightToLeft).Value);
+		Play.Place(0, 15);
+		Wait(1);
+		Do("click UIManager DontRevive");
+		Assert.Contains("gameOverHeader: text \"Game Over\"", Screen());
+		Assert.StartsWith("[AdMob] hide banner", Regex.Match(Out.ToString(), @"\[AdMob\] [^\n]*", RegexOptions.RightToLeft).Value);
+	}
+
+	[Fact]
+	public void AWatchedVideoRevivesWithoutCoinsAndOfflineOnlyAToastShows()
+	{
+		PlayerPrefs.SetInt("Money", 0);
+		EnergySystem.energy.updateCoins();
+		WheelCar car = Play.Endless();
+		Play.Place(0, 15);
+		Wait(1);
+		Do("offline");
+		Do("click UIManager ShowWatchAVideo");
+		Wait(0.1f);
+		Assert.Contains("[Toast] Video not available. Please try later.", Out.ToString());
+		Assert.True(Play.Shown(UIManager.ui.revivePanel));
+
+		Do("online");
+		Do("click UIManager ShowWatchAVideo");
+		Wait(0.1f);
+		Assert.False(Play.Shown(UIManager.ui.revivePanel));
+		Assert.Equal("0", EnergySystem.energy.moneyLabel.text);
+		float at = car.GetDistanceDriven();
+		Wait(8);
+		Assert.Equal(GameManager.allGameStates.InGame, GameManager.gameMananger.currentGameState);
+		Assert.True(car.GetDistanceDriven() > at + 50);
+	}
 }

@@ -181,8 +181,6 @@ public class RaceTests : GameTest
 		Play.Place(0, 15);
 		Wait(1);
 		Assert.True(Play.Shown(UIManager.ui.revivePanel));
-		Do("click UIManager ShowWatchAVideo");
-		Assert.Contains("[Toast] Video not available. Please try later.", Out.ToString());
 		Do("click UIManager Revive");
 		Assert.Equal("50", EnergySystem.energy.moneyLabel.text);
 		Assert.Equal(50, PlayerPrefs.GetInt("Money"));

@@ -1,5 +1,5 @@
-// Stand-in for Unity's ads package (namespace UnityEngine.Advertisements): there is no ad network here, so
-// no ad is ever ready and a show answers Failed.
+// Stand-in for Unity's ads package (namespace UnityEngine.Advertisements), an ad service: a video is ready while
+// online; showing one prints a line and answers Finished on a later frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -8,11 +8,12 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isReady(string zoneId) { return false; }
+		public static bool isReady(string zoneId) { return Application.internetReachability != NetworkReachability.NotReachable; }
+
 		public static void Show(string zoneId, Action<ShowResult> resultCallback)
 		{
-			Console.WriteLine("[Ads] no ad network: " + zoneId);
-			if (resultCallback != null) resultCallback(ShowResult.Failed);
+			Console.WriteLine("[Ads] show video " + zoneId);
+			if (resultCallback != null) Engine.Later(() => resultCallback(ShowResult.Finished));
 		}
 	}
 }
