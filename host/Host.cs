@@ -30,6 +30,7 @@ namespace Host
 			if (i >= 0) seed = int.Parse(args[i + 1]);
 			Start(args.Contains("--3dgui"), seed, Environment.GetEnvironmentVariable("PLAYERPREFS") ?? "playerprefs.json");
 			Engine.Run(1);
+			RunToFirstFrame();
 			string line;
 			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 			{
@@ -48,9 +49,12 @@ namespace Host
 		public static string Command(string line)
 		{
 			string result = Run(line);
-			if (Engine.LoadedAt == Engine.FrameCount) Engine.Run(1);
+			RunToFirstFrame();
 			return result;
 		}
+
+		/// <summary>Where the last frame loaded a scene, runs that scene's first frame.</summary>
+		static void RunToFirstFrame() { if (Engine.LoadedAt == Engine.FrameCount) Engine.Run(1); }
 
 		static string Run(string line)
 		{
@@ -80,6 +84,7 @@ namespace Host
 					Engine.Run(1);
 					return "";
 				case "tilt": Input.Tilt(float.Parse(w[1])); Engine.Run(1); return "";
+				case "slide": Find(w[1]).GetComponent<Slider>().value = float.Parse(w[2]); Engine.Run(1); return "";
 				case "wait": Engine.RunSeconds(float.Parse(w[1])); return "";
 				case "show": return Show();
 				case "pause": Engine.Pause(true); Engine.Run(1); return "";

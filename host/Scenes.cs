@@ -93,6 +93,8 @@ namespace Host
 			Fill(o.tutorialsPanel.AddComponent<TutorialsManager>());
 			Fill(o);
 			o.volumeController.maxValue = o.sensitivitySlider.maxValue = 1;
+			o.volumeController.onValueChanged.AddListener(v => o.ChangeAudioVolume());
+			o.sensitivitySlider.onValueChanged.AddListener(v => o.OnTiltSensitivityChange());
 			foreach (Transform t in o.transform) t.gameObject.SetActiveRecursively(false);
 		}
 
@@ -107,7 +109,8 @@ namespace Host
 		{
 			CarSelectNew select = Add<CarSelectNew>();
 			select.carsContainer = Obj("Cars").transform;
-			select.allCars = Cars().Select((d, i) =>
+			CarData[] cars = Cars();
+			select.allCars = cars.Select((d, i) =>
 			{
 				GameObject g = Obj(d.name, select.carsContainer, new Vector3(-100 * i, 0, 0));
 				CarPropertiesNew p = g.AddComponent<CarPropertiesNew>();
@@ -123,6 +126,9 @@ namespace Host
 			select.newAutoAvailablePanel = panel.gameObject;
 			Fill(panel);
 			Fill(select);
+			// the stat bars reach the highest stat in the table
+			int top = cars.SelectMany(d => d.tiers).Max(t => Mathf.Max(Mathf.Max(t.durability, t.engine), Mathf.Max(t.brakes, t.tires)));
+			foreach (Slider s in select.GetComponentsInChildren<Slider>()) s.maxValue = top;
 		}
 
 		// ---------- the race ----------

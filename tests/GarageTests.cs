@@ -18,8 +18,8 @@ public class GarageTests : GameTest
 	{
 		OpenGarage(100);
 		string screen = Screen();
-		Assert.Contains("CarSelectNew/durabilitySlider: slider 60/100", screen);
-		Assert.Contains("CarSelectNew/upgradedEngineSlider: slider 35/100", screen);
+		Assert.Contains("CarSelectNew/durabilitySlider: slider 60/160", screen);
+		Assert.Contains("CarSelectNew/upgradedEngineSlider: slider 35/160", screen);
 		Assert.Contains("CarSelectNew/engineCostLabel: text \"100\"", screen);
 		Assert.Contains("CarSelectNew/leftArrow: button not interactable", screen);
 
@@ -78,7 +78,7 @@ public class GarageTests : GameTest
 		string screen = Screen();
 		Assert.Contains("CarSelectNew/engineCostLabel: text \"500\"", screen);
 		Assert.Contains("CarSelectNew/brakesCostLabel: text \"200\"", screen);
-		Assert.Contains("CarSelectNew/engineSlider: slider 50/100", screen);
+		Assert.Contains("CarSelectNew/engineSlider: slider 50/160", screen);
 		Assert.Contains("EnergySystem/moneyLabel: text \"1100\"", screen);
 		Assert.False(Find<CarSelectNew>().engineButton.activeSelf);
 		Assert.True(Find<CarSelectNew>().durabilityButton.activeSelf);

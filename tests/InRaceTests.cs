@@ -120,8 +120,11 @@ public class InRaceTests : GameTest
 		Game.Start(true, 1, null);
 		Engine.Run(1);
 		Assert.Contains("btn_play/Label: text \"Go!\"", Screen());
-		Application.systemLanguage = SystemLanguage.German;
-		Do("load 0");
+		string lang = System.Environment.GetEnvironmentVariable("LANG");
+		System.Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
+		try { Game.Start(true, 1, null); }
+		finally { System.Environment.SetEnvironmentVariable("LANG", lang); }
+		Engine.Run(1);
 		Assert.Contains("MenuGUI/Caption: text \"Menü\"", Screen());
 		Assert.Contains("btn_play/Label: text \"Los!\"", Screen());
 		// in the editor the debug language, which has no table of its own: English

@@ -17,8 +17,8 @@ public class OptionsTests : GameTest
 		Do("click OptionsControl ShowOptions");
 		Do("click OptionsControl SelectTiltControls");
 		Assert.Contains("tiltPanel/accSelector: button not interactable", Screen());
-		Options.sensitivitySlider.value = 0.8f;
-		Do("click OptionsControl OnTiltSensitivityChange");
+		Do("slide sensitivitySlider 0.8");
+		Assert.Equal(0.8f, PlayerPrefs.GetFloat("accSensitivity"));
 		Do("click EnergySystem BackButtonControl");
 		Assert.DoesNotContain("OptionsControl/", Screen());
 		Assert.Equal(0, PlayerPrefs.GetInt("EndlessController", 1));
@@ -68,12 +68,16 @@ public class OptionsTests : GameTest
 		Do("click OptionsControl ShowAudioPanel");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Contains("[Flurry] Sounds OFF", Out.ToString());
+		Restart();
+		Assert.Equal(0, AudioListener.volume);
+		Do("click MainMenuCentral ShowOptions");
 		Do("click OptionsControl ShowAudioPanel");
 		Assert.Equal(1, AudioListener.volume);
 		Assert.Equal("volumeOn", Options.volumeBtn.GetComponent<UnityEngine.UI.Image>().sprite.name);
+		Restart();
+		Assert.Equal(1, AudioListener.volume);
 
 		Options.volumeController.value = 0.6f;
-		Do("click OptionsControl ChangeAudioVolume");
 		Assert.Equal(0.6f, AudioListener.volume);
 		Assert.Equal("volumeOff", Options.volumeBtn.GetComponent<UnityEngine.UI.Image>().sprite.name);
 

@@ -75,7 +75,9 @@ namespace UnityEngine
 		public static void Quit() { Console.WriteLine("[Quit]"); Engine.quit = true; }
 		internal static void Reset()
 		{
-			level = 0; isEditor = false; systemLanguage = SystemLanguage.English;
+			level = 0; isEditor = false;
+			// the device's language, as its environment gives it
+			systemLanguage = (System.Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("de") ? SystemLanguage.German : SystemLanguage.English;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
