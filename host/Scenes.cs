@@ -240,10 +240,11 @@ namespace Host
 				Box(o, new Vector3(2, 2, 2));
 				Box(o, new Vector3(8, 2, 4), true);
 				o.AddComponent<AudioSource>();
+				// what is not deadly is knocked away: it carries a body, so the car drives through it
+				if (breakable || !death) o.AddComponent<Rigidbody>();
 				if (breakable)
 				{
-					// its pieces fly off: the root carries a body too, so hitting it is no crash
-					o.AddComponent<Rigidbody>();
+					// its pieces fly off
 					Obj("Part", o.transform, new Vector3(-0.5f, 0, 0));
 					Obj("Part", o.transform, new Vector3(0.5f, 0, 0));
 					o.AddComponent<BreakableObject>();
@@ -291,6 +292,7 @@ namespace Host
 				s.moveSpeed = 1.5f;
 				s.rotSpeed = 2;
 				if (walking) h.AddComponent<RandomRotationforHumans>();
+				else h.AddComponent<Rigidbody>();
 				Box(h, new Vector3(1, 2, 1));
 				Box(h, new Vector3(6, 2, 3), true);
 				return h;

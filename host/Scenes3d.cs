@@ -84,6 +84,13 @@ namespace Host
 			PlayerPrefs.SetInt("Durability", Scenes.Cars()[PlayerPrefs.GetInt("Current Car")].tiers[0].durability);
 			Scenes.Race();
 			WheelCar car = Object.FindObjectOfType<WheelCar>();
+			// the street objects stay solid but are not deadly: a crash costs speed and health
+			RndLevelCreator creator = Object.FindObjectOfType<RndLevelCreator>();
+			foreach (GameObject p in creator.m_objectPrefabs.Append(creator.character1))
+			{
+				StreetObject s = p.GetComponent<StreetObject>();
+				if (s) s.deathObject = s.isCharacter = false;
+			}
 
 			Camera gui = Obj("GUICamera", null, new Vector3(0, -1000, -10)).AddComponent<Camera>();
 			Master(gui);

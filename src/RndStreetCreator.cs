@@ -150,6 +150,9 @@ public class RndLevelCreator : MonoBehaviour
 				if(m_offTrackCounter>6) {
 					enabled = false;
 					Debug.Log("You lost the track!");
+					PoliceDrone drone = (PoliceDrone)FindObjectOfType(typeof(PoliceDrone));
+					if(null != drone)
+						drone.SetGameover();
 				}
 				else
 				 {

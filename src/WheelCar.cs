@@ -816,7 +816,7 @@ public class WheelCar : MonoBehaviour
     
     public bool IsNormalBraking()
     {
-        return false;
+        return m_controlsGui.GetBrake();
     }
     
     ///////////////////////////////////////////////////
@@ -893,7 +893,8 @@ public class WheelCar : MonoBehaviour
         // braking while driving forward.
         if(m_speed < maxSpeed)
         {
-            acc = acceleration;
+            // The 3D brake button brakes as UIManager.NormalBrakeOn does.
+            acc = m_controlsGui.GetBrake() ? -1 : acceleration;
             // Any acceleration above -0.1 becomes full throttle, so the car accelerates by default
             // unless a strongly negative value is set.
             if(-0.1f < acc)
@@ -908,7 +909,7 @@ public class WheelCar : MonoBehaviour
     
     bool GetHandbrake()
     {
-        return usingHandbrake;
+        return usingHandbrake || m_controlsGui.GetHandBrake();
     }
     ///////////////////////////////////////////////////
     public void TakeControl(bool a_takeit)

@@ -32,6 +32,13 @@ public class Gui3dTests : GameTest
 		Wait(1);
 	}
 
+	/// <summary>Where a 3D button is on the screen, as "X Y", for a held mouse button.</summary>
+	string At(string button)
+	{
+		Vector3 p = Find<GUI3dMaster>().m_camera.WorldToScreenPoint(GameObject.Find(button).transform.position);
+		return p.x + " " + p.y;
+	}
+
 	/// <summary>The chase from its start, braking at 8 s; the drone gives up on the standing car at 40 s.
 	/// Returns the screen while driving.</summary>
 	string ChaseUntilStopped()
@@ -99,6 +106,12 @@ public class Gui3dTests : GameTest
 		Do("tap btn_facebook");
 		Do("tap btn_seltaza");
 		Assert.Contains("[OpenURL] http://www.twitter.com/seltaza\n[OpenURL] http://www.facebook.com/seltaza\n[OpenURL] http://www.seltaza.example", Out.ToString());
+
+		// held for half a second, a button still acts once
+		Do("mouse down " + At("btn_seltaza"));
+		Wait(0.5f);
+		Do("mouse up 0 0");
+		Assert.Equal(2, Regex.Matches(Out.ToString(), @"\[OpenURL\] http://www\.seltaza").Count);
 	}
 
 	[Fact]
@@ -112,21 +125,44 @@ public class Gui3dTests : GameTest
 	}
 
 	[Fact]
-	public void ChaseEndsWhenHealthIsGone()
+	public void CrashesInTheChaseCostSpeedAndHealthUntilTheDroneEndsTheRun()
 	{
 		Do("load 1");
 		Wait(8);
-		Do("click WheelCar ChangeHealth -200");
+		WheelCar car = Find<WheelCar>();
+		Play.Place(0, 20);
+		Wait(1.5f);
+		Assert.Equal(0, car.rigidbody.velocity.magnitude);
+		Assert.InRange(car.m_health, 40, 60);
+		Assert.Equal(GameManager.allGameStates.InGame, GameManager.gameMananger.currentGameState);
+		for (int i = 0; i < 2 && car.m_health > 0; i++)
+		{
+			Wait(8);
+			Play.Place(0, 20);
+			Wait(1.5f);
+		}
+		Assert.Equal(0, car.m_health);
 		Assert.NotNull(Find<EndGUI>());
+		Assert.False(Play.Shown(UIManager.ui.revivePanel));
 	}
 
 	[Fact]
-	public void TrackLostScreenRetriesTheChase()
+	public void TheBrakeButtonSlowsTheCarAndSteeringOffTheRoadShowsTheTrackLostScreen()
 	{
 		Do("load 1");
 		Wait(8);
-		Do("click PoliceDrone SetGameover");
-		Wait(0.1f);
+		WheelCar car = Find<WheelCar>();
+		Do("mouse down " + At("btn_brake"));
+		Wait(2);
+		Assert.True(car.IsNormalBraking());
+		Assert.True(car.rigidbody.velocity.magnitude < 10);
+		Do("mouse up 0 0");
+		Assert.False(car.IsNormalBraking());
+
+		Do("mouse down " + At("btn_right"));
+		Wait(1);
+		Do("mouse up 0 0");
+		Wait(5);
 		string s = Screen();
 		Assert.Contains("TrackLostGUI/Caption: text \"You Lost The Track!\"", s);
 		Assert.DoesNotContain("EndGUI", s);

@@ -181,6 +181,7 @@ public class RaceTests : GameTest
 		Play.Place(0, 15);
 		Wait(1);
 		Assert.True(Play.Shown(UIManager.ui.revivePanel));
+		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
 		Do("click UIManager Revive");
 		Assert.Equal("50", EnergySystem.energy.moneyLabel.text);
 		Assert.Equal(50, PlayerPrefs.GetInt("Money"));
@@ -189,6 +190,8 @@ public class RaceTests : GameTest
 		Wait(11);
 		Assert.Equal(GameManager.allGameStates.InGame, State);
 		Assert.True(car.GetDistanceDriven() > at + 100);
+		// the crash stopped the car, which cost health
+		Assert.InRange(car.m_health, 1, 99);
 
 		Play.Place(0, 15);
 		Wait(1);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics: plain, not the real engine. Bodies move by their velocity (no
 // gravity: the track is the ground), wheels under a body drive, brake and steer it, box colliders that start
-// to overlap, stay and part send the collision or trigger messages to both objects (no collision response),
-// and rays are cast against collider boxes.
+// to overlap, stay and part send the collision or trigger messages to both objects, a body that runs into a
+// solid collider with no body stops (no bounce), and rays are cast against collider boxes.
 using System;
 using System.Collections.Generic;
 
@@ -200,6 +200,8 @@ namespace UnityEngine
 			Vector3 point = (sa.center + sb.center) * 0.5f, normal = Normal(sa.center - sb.center, sa.extents + sb.extents);
 			Deliver(a, sa.body, "OnCollision" + phase, Hit(b, va - vb, point, normal, a));
 			Deliver(b, sb.body, "OnCollision" + phase, Hit(a, va - vb, point, -normal, b));
+			// the only response: a body moving into a solid collider that has none stops
+			if (phase != "Exit" && sb.body == null && sa.body && Vector3.Dot(sa.body.velocity, normal) < 0) sa.body.velocity = Vector3.zero;
 		}
 
 		/// <summary>The axis of least penetration, pointing from the other box to this one.</summary>
