@@ -49,7 +49,7 @@ public class EnergySystem : MonoBehaviour {
 		moneyLabel.text = totalMoney.ToString();
 
 		if (PlayerPrefs.GetInt("first time") != 1) {
-			PlayerPrefs.SetString ("EnergyUseTime", (DateTime.UtcNow-new DateTime(2015,1,1)).ToString ());
+			PlayerPrefs.SetString ("EnergyUseTime", DateTime.UtcNow.ToString ());
 						PlayerPrefs.SetInt ("CurrentEnergy", 10);
 						PlayerPrefs.SetInt ("Controller", 1);
 
@@ -76,7 +76,7 @@ public class EnergySystem : MonoBehaviour {
 
 		void Update ()
 		{
-			RefillEnergyFull ();
+			RefillEnergyContineous ();
 			if (GameManager.gameMananger != null) {
 					if (pop == currentPopUp.settings || pop == currentPopUp.options) {
 							Time.timeScale = 0;
@@ -138,13 +138,14 @@ public class EnergySystem : MonoBehaviour {
 
 		public TimeSpan GetTimeRemaining ()
 		{
-		TimeSpan spanToRefill = new TimeSpan (0, 0, 5, 0);
+		TimeSpan spanToRefill = TimeSpan.FromMinutes (refillIntervalInMinutes);
 
 		return spanToRefill -duration;
 		}
 
 		public void RefillEnergyContineous ()
 		{
+		duration = DateTime.UtcNow - startTime;
 
 		if (currentEnergy < maxEnergy) {
 			
@@ -243,8 +244,8 @@ public class EnergySystem : MonoBehaviour {
 		
 		if (currentEnergy < maxEnergy) {
 			currentEnergy +=numEnergy;
-			if(currentEnergy >10)
-				currentEnergy = 10;
+			if(currentEnergy >maxEnergy)
+				currentEnergy = maxEnergy;
 		} 
 
 		PlayerPrefs.SetInt("CurrentEnergy",currentEnergy);

@@ -3,8 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Energy and coins, the out-of-energy, refill-energy and not-enough-money windows, the store (jobs 5-9).
-/// EnergySystem.Update refills the energy to full every frame, so a shown count is always the maximum; what a use
-/// or a repair did shows in the saved count.</summary>
+/// A spent energy comes back one a minute; until the first tutorial is seen the main menu fills it up.</summary>
 public class PopupTests : GameTest
 {
 	void Garage(int money)
@@ -120,15 +119,26 @@ public class PopupTests : GameTest
 		Assert.Contains("[OpenURL] market://details?id=com.ralnovan.drivingreckless", Out.ToString());
 	}
 
+	/// <summary>The garage with one race played, which starts the refill clock, and the energy then spent.</summary>
+	void OutOfEnergy(int money)
+	{
+		Garage(money);
+		Do("click CarSelectNew PlayGame");
+		Do("load 2");
+		EnergySystem.energy.currentEnergy = 0;
+	}
+
 	[Fact]
 	public void OutOfEnergyKeepsThePlayerInTheGarageAndClosesOnceEnergyIsBack()
 	{
-		Garage(100);
-		EnergySystem.energy.currentEnergy = 0;
+		OutOfEnergy(100);
 		Do("click CarSelectNew PlayGame");
+		Wait(1);
 		Assert.StartsWith("scene 2", Screen());
-		Assert.Equal(10, PlayerPrefs.GetInt("CurrentEnergy"));
-		Assert.Equal("00:05:00", NotEnoughHealth.health.nextHealthInTimeText.text);
+		Assert.Contains("NotEnoughHealth/Window", Screen());
+		Assert.Matches("^00:00:5\\d$", NotEnoughHealth.health.nextHealthInTimeText.text);
+		EnergySystem.energy.RefillEnergy(1);
+		Wait(0.05f);
 		Assert.DoesNotContain("NotEnoughHealth/Window", Screen());
 		Assert.False(NotEnoughHealth.showingNotEnoughHealth);
 	}
@@ -136,19 +146,29 @@ public class PopupTests : GameTest
 	[Fact]
 	public void InstantRepairNeedsAThousandCoins()
 	{
-		Garage(999);
-		EnergySystem.energy.currentEnergy = 0;
+		OutOfEnergy(999);
 		Do("click NotEnoughHealth InstantRepair");
+		Wait(0.05f);
 		Assert.Contains("EnergySystem/moneyLabel: text \"999\"", Screen());
-		Assert.Equal(10, PlayerPrefs.GetInt("CurrentEnergy"));
+		Assert.Equal(0, EnergySystem.energy.currentEnergy);
 
 		PlayerPrefs.SetInt("Money", 1000);
 		EnergySystem.energy.updateCoins();
-		EnergySystem.energy.currentEnergy = 0;
 		Do("click NotEnoughHealth InstantRepair");
 		Assert.Equal(0, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentEnergy"));
 		Assert.Equal(0, EnergySystem.energy.totalMoney);
+	}
+
+	[Fact]
+	public void ASecondLaunchReadsTheEnergyKeptByTheFirst()
+	{
+		Restart();
+		PlayerPrefs.SetInt("first time", 1);
+		PlayerPrefs.Save();
+		Restart();
+		Assert.Empty(Engine.Errors);
+		Assert.Equal("10", EnergySystem.energy.currentEnergyLabel.text);
 	}
 
 	[Fact]
