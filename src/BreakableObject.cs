@@ -23,6 +23,9 @@ public class BreakableObject : MonoBehaviour
                 {
                     t.gameObject.AddComponent<Rigidbody>();
                 }
+                // A root without a body of its own is not pushed.
+                if (t.rigidbody == null)
+                    continue;
                 t.rigidbody.mass = 0.01f;
                 t.rigidbody.AddForce(GameManager.gameMananger.myCar.transform.forward * 1 * Time.deltaTime);
             }

@@ -57,7 +57,7 @@ public class CarSounds : MonoBehaviour {
 		{
 			float p = Mathf.Clamp01(m_speed / m_highSpeedMS);
 			m_engineAS.pitch = m_startPitch + p * m_maxPitchAdd;
-			m_engineAS.volume = 5 + p * 0.2f;
+			m_engineAS.volume = 0.5f + p * 0.2f;
 		}
 		else
 		{

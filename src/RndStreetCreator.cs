@@ -140,9 +140,9 @@ public class RndLevelCreator : MonoBehaviour
 		#endregion
 		
 		#region Place Streets If Car Went Off Track
-		// The reference point is 20 units along the oldest piece. Squared lengths are compared, so
-		// 65*65 means 65 units.
-		Vector3 playerPos=m_level[m_level.Length-1].transform.position + m_level[m_level.Length-1].transform.forward*20;
+		// The reference point is 20 units along the oldest piece, or the car itself while that slot
+		// is empty. Squared lengths are compared, so 65*65 means 65 units.
+		Vector3 playerPos=null==m_level[m_level.Length-1] ? m_player.position : m_level[m_level.Length-1].transform.position + m_level[m_level.Length-1].transform.forward*20;
 		if(null!=m_level[m_level.Length-1] && (playerPos-m_player.position).sqrMagnitude>65*65)
 		{
 				// One piece is built per out-of-range frame. After seven such frames in a row the
@@ -170,6 +170,9 @@ public class RndLevelCreator : MonoBehaviour
 	
 	private void BuildNextPiece()
 	{
+		// Once the piece order is used up, no further piece is added and the track stays as it is.
+		if (mode == gameMode.predefined && m_streetsToAdd<1 && pieceCounter >= pieceOrderLevel1.Length)
+			return;
 		// 20 marks an empty slot; obstacle indices are 0 to 9.
 		objectsUsed = new int[]{20,20,20,20,20,20,20,20,20,20};
 		if(null!=m_level[m_level.Length-1])
@@ -203,10 +206,6 @@ public class RndLevelCreator : MonoBehaviour
 			// Predefined Mode
 			if(mode == gameMode.predefined)
 			{
-				// Once the piece order is used up, no further piece is added.
-				if (pieceCounter >= pieceOrderLevel1.Length)
-					return;
-				
 				r = pieceOrderLevel1[pieceCounter];
 				
 				// The finish line is placed when eight pieces of the order remain.
@@ -315,12 +314,6 @@ public class RndLevelCreator : MonoBehaviour
 				for (int i = 0; i < difficulty; i++) {
 					if (m_streetPrefab == prefab) {
 						int r = Random.Range (0, 10);
-						GameObject objectPrefab = m_objectPrefabs [r];
-						for(int j =0; j < objectsUsed.Length; j ++) {
-							if(objectsUsed[j] == 20) {
-								objectsUsed[j] = r;
-							}
-						}
 						for(int j =0; j < objectsUsed.Length; j ++) {
 							if(r == objectsUsed[j]) {
 							  r = Random.Range(0,10);
@@ -333,6 +326,13 @@ public class RndLevelCreator : MonoBehaviour
 							}
 							if(r == objectsUsed[j]) {
 							  return;
+							}
+						}
+						GameObject objectPrefab = m_objectPrefabs [r];
+						for(int j =0; j < objectsUsed.Length; j ++) {
+							if(objectsUsed[j] == 20) {
+								objectsUsed[j] = r;
+								break;
 							}
 						}
 						Vector3 pos = m_level[0].transform.position + m_level[0].transform.forward*Random.Range(4f,20f);

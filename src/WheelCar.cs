@@ -192,12 +192,12 @@ public class WheelCar : MonoBehaviour
                 {
                     webcams[i].enabled = false;
                 }
-                // In endless mode, after 7 seconds, a car nearly stopped (below 1 unit/s) while
-                // immune is reset by the level creator.
-                if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
-                {
-                    RndLevelCreator.rnd.ResetCar();
-                }
+            }
+            // In endless mode, after 7 seconds, a car nearly stopped (below 1 unit/s) while
+            // immune is reset by the level creator.
+            if (rigidbody.velocity.magnitude < 1 && Time.timeSinceLevelLoad > 7 && RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.random)
+            {
+                RndLevelCreator.rnd.ResetCar();
             }
         }
         else if(isImmunityTransition)
@@ -410,7 +410,8 @@ public class WheelCar : MonoBehaviour
         }
         m_body.localRotation = Quaternion.Euler(new Vector3(0,0,0));
         // Two separate checks can each end the run: a "Death" tag and a StreetObject deathObject
-        // without a rigidbody. One hit matching both counts two revives.
+        // without a rigidbody. The second needs the InGame state too, so one hit matching both
+        // counts one revive.
         if(col.gameObject.tag == "Death")
         {
             AdsCustom.ads.HideBannerAd();
@@ -425,6 +426,9 @@ public class WheelCar : MonoBehaviour
                     {
                         GameManager.gameMananger.currentGameState = GameManager.allGameStates.Revive;
                         EnergySystem.energy.pop = EnergySystem.currentPopUp.revive;
+                    }
+                    else
+                    {
                         Dictionary<string, string> myParam = new Dictionary<string, string>();
                         myParam.Add("Reason To Lose - ", "Crash");
                         myParam.Add("Auto used ",
@@ -433,9 +437,6 @@ public class WheelCar : MonoBehaviour
                                     GameManager.gameMananger.money.ToString());
                         FlurryAndroid.logEvent("Endless - Lose Level ",
                                                myParam);
-                    }
-                    else
-                    {
                         GameManager.gameMananger.currentGameState = GameManager.allGameStates.GameLose;
                         UIManager.ui.endlessReviveUsed = 0;
                     }
@@ -493,7 +494,8 @@ public class WheelCar : MonoBehaviour
 
         float minSqrCrashMagnitude = 10f;
         if(
-            col.gameObject.GetComponent<StreetObject>() != null 
+            GameManager.gameMananger.currentGameState == GameManager.allGameStates.InGame
+            && col.gameObject.GetComponent<StreetObject>() != null 
             && col.gameObject.GetComponent<StreetObject>().deathObject
             && col.gameObject.rigidbody == null
         )

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,9 @@ public class MissionTests : GameTest
 		Assert.Contains("totalCoinsEarnedText: text \"100\"", s);
 		Assert.Equal("200", EnergySystem.energy.moneyLabel.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("0"));
+		// past the finish the car rolls on to the level's last piece: the track stays whole
+		Assert.Equal(12, new HashSet<GameObject>(RndLevelCreator.rnd.m_level).Count);
+		Assert.All(RndLevelCreator.rnd.m_level, piece => Assert.True(piece != null));
 
 		Do("click UIManager Next");
 		s = Screen();

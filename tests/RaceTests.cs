@@ -69,7 +69,7 @@ public class RaceTests : GameTest
 		Assert.True(RndLevelCreator.rnd.m_level[0].transform.position.z > z + 300);
 		Assert.True(RndLevelCreator.rnd.m_level[11].transform.position.z < z);
 
-		// with seed 1 an obstacle on the road ends the run at about 950 m
+		// with seed 1 an obstacle on the road ends the run at about 840 m
 		for (int i = 0; i < 60 && State == GameManager.allGameStates.InGame; i++) Wait(1);
 		Assert.True(Play.Shown(UIManager.ui.revivePanel));
 		Assert.Contains("reviveCostLabel: text \"100\"\n", Screen());
@@ -94,6 +94,8 @@ public class RaceTests : GameTest
 		for (int i = 0; i < 5; i++, Wait(0.5f))
 			Assert.InRange(car.rigidbody.velocity.magnitude, car.maxSpeed - 1, car.maxSpeed + 0.5f);
 		Assert.InRange(int.Parse(car.m_speedText.Text.Replace(" kmh", "")), 86, 92);
+		// the engine is louder with speed, short of full volume at 90 km/h
+		Assert.InRange(car.GetComponent<CarSounds>().m_engineAS.volume, 0.6f, 0.65f);
 
 		// a knocked cone pays 10 and is no crash
 		GameObject cone = Play.Place(2, 20);
@@ -178,7 +180,8 @@ public class RaceTests : GameTest
 		EnergySystem.energy.updateCoins();
 		GameConstants.constants.EndlessReviveCount = 1;
 		WheelCar car = Play.Endless();
-		Play.Place(0, 15);
+		// deadly both by its tag and as a street object: still one crash, one revive
+		Play.Place(0, 15).tag = "Death";
 		Wait(1);
 		Assert.True(Play.Shown(UIManager.ui.revivePanel));
 		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
