@@ -63,12 +63,12 @@ public class EndGUI : MonoBehaviour {
 		if(null!=m_highscorePhp){
 			int distToSend=(int)(newDist*1000f);
 			bool post=bNewHighscore;
-			// This runs once, while the flag is still 0. A stored record above 1 m is posted in
-			// place of this run's value, and the flag then stays 1.
+			// This runs once, while the flag is still 0. With a stored record above 1 m the better of
+			// it and this run's value is posted, and the flag then stays 1.
 			if(0==PlayerPrefs.GetInt("prefSubmitOldHighscore")){
 				PlayerPrefs.SetInt("prefSubmitOldHighscore",1);
 				if(oldDist>1f){//Only reasonable highscores
-					distToSend=(int)(oldDist*1000f);
+					distToSend=(int)(Mathf.Max(oldDist,newDist)*1000f);
 					post=true;
 				}
 			}

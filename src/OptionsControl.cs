@@ -202,7 +202,7 @@ public class OptionsControl : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("Game Mode") == 0)
 		{
-			PlayerPrefs.SetInt("MissionController", 1);
+			PlayerPrefs.SetInt("MissionController", 0);
 		}
 		else
 		{

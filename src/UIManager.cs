@@ -376,7 +376,7 @@ public class UIManager : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(Input.GetKeyDown(KeyCode.T))
+		if(Application.isEditor && Input.GetKeyDown(KeyCode.T))
 			PlayerPrefs.DeleteAll();
 		// The nitro buttons appear only at 100 or more, which is "above 99" for integer-like
 		// values.
@@ -455,7 +455,7 @@ public class UIManager : MonoBehaviour
 	
 	void OnApplicationFocus(bool focusStatus)
 	{
-		if(!focusStatus)
+		if(!focusStatus && GameManager.gameMananger.currentGameState == GameManager.allGameStates.InGame)
 		{
 			
 			if(RndLevelCreator.rnd.mode == RndLevelCreator.gameMode.predefined)

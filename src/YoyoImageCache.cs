@@ -21,7 +21,6 @@ public class YoyoImageCache : MonoBehaviour {
 		yield return req;
 		if (req.error == null)
 		{	
-			oldURL = campaign;
 			Hashtable reqData = (Hashtable)MiniJSON.jsonDecode(req.text);
 			Hashtable result = reqData["result"] as Hashtable;
 			Hashtable promo = result["ingame_promo"] as Hashtable;
@@ -42,6 +41,7 @@ public class YoyoImageCache : MonoBehaviour {
 			yield return wwwUrl;
 			bUrlLoad = true;
 			campaign = promo["campaign"].ToString();
+			oldURL = campaign;
 			clickURL = promo["click_url"].ToString();
 		}
 	}

@@ -19,6 +19,9 @@ public class InRaceTests : GameTest
 	public void TheBackButtonPausesAndResumesAndQuittingAsksFirst()
 	{
 		Play.Endless();
+		// T wipes the saved progress only in the editor
+		Do("key T");
+		Assert.Equal(1, PlayerPrefs.GetInt("first time endless"));
 		Do("click EnergySystem BackButtonControl");
 		Assert.True(Play.Shown(UIManager.ui.pauseMenu));
 		string at = UIManager.ui.distanceTravelledLabel.text;

@@ -58,6 +58,14 @@ public class OptionsTests : GameTest
 		Assert.True(Play.Shown(UIManager.ui.onScreenRightController));
 		Assert.Equal(new Vector2(-809, 16), UIManager.ui.nitroButtonsPanel.anchoredPosition);
 		Assert.Equal(2, PlayerPrefs.GetInt("MissionController"));
+
+		// the main menu's options offer tilt for missions too, and keep it
+		Do("load 1");
+		Do("click OptionsControl ShowOptions");
+		Do("click OptionsControl SelectTiltControls");
+		Do("click OptionsControl ShowControlsPanel");
+		Assert.Contains("tiltPanel/accSelector: button not interactable", Screen());
+		Assert.Equal(0, PlayerPrefs.GetInt("MissionController", 1));
 	}
 
 	[Fact]
